@@ -143,8 +143,8 @@ namespace UnityEngine
     public class MeshRenderer : Component
     {
         public Material sharedMaterial;
-        public bool receiveShadows = true;
-        public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
+        public bool receiveShadows;
+        public Rendering.ShadowCastingMode shadowCastingMode;
     }
 
     public static class StaticBatchingUtility
@@ -173,7 +173,7 @@ namespace UnityEngine.UI
 {
     public class Image : Behaviour
     {
-        public Color color = Color.white;
+        public Color color;
     }
 }
 
