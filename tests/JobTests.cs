@@ -152,7 +152,6 @@ public class JobTests
         int quits = 0;
         Action count = () => quits++;
         Application.quitting += count;
-        Play(1);
         Program.Enter("Quitbutton");
         Program.Enter("Escape");
         Play(1);
