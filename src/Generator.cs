@@ -263,7 +263,7 @@ public class Generator : MonoBehaviour
         // Invoke calls by name, so renaming Screen breaks the restore with no compile error.
         Invoke("Screen", 0.2f);
         // The second argument makes the image twice the screen resolution.
-        ScreenCapture.CaptureScreenshot(System.Environment.CurrentDirectory + System.IO.Path.DirectorySeparatorChar + "transrights_" + DateTime.Now.ToString("dd_MM_yyyy_hh_mm_ss") + ".png",2);
+        ScreenCapture.CaptureScreenshot(System.Environment.CurrentDirectory + System.IO.Path.DirectorySeparatorChar + "transrights_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png",2);
     }
 
     public void Screen()
