@@ -26,7 +26,7 @@ public class Generator : MonoBehaviour
 
     public GameObject[] parents;
 
-    float r1, r2, r3;
+    float spinX, spinY, spinZ;
     public Light[] lights;
     float l1, l2, l3;
     void Start()
@@ -178,9 +178,9 @@ public class Generator : MonoBehaviour
         text.font = fonts[r.Next(0, fonts.Count)];
 
         // Spin rates in degrees per second, each within ±7.5.
-        r1 = ((float)r.NextDouble() - 0.5f) * 15;
-        r2 = ((float)r.NextDouble() - 0.5f) * 15;
-        r3 = ((float)r.NextDouble() - 0.5f) * 15;
+        spinX = ((float)r.NextDouble() - 0.5f) * 15;
+        spinY = ((float)r.NextDouble() - 0.5f) * 15;
+        spinZ = ((float)r.NextDouble() - 0.5f) * 15;
 
         l1 = ((float)r.NextDouble() - 0.5f);
         l2 = ((float)r.NextDouble() - 0.5f);
@@ -304,13 +304,13 @@ public class Generator : MonoBehaviour
             GameObject.Find("ScreenUI").transform.Find("TextThingy").gameObject.SetActive(true);
         }
 
-        // With r1 = 6 the parent turns 6 degrees per second about x; parents 3–5 turn the opposite
+        // With spinX = 6 the parent turns 6 degrees per second about x; parents 3–5 turn the opposite
         // way.
-        transform.parent.rotation = transform.parent.rotation * Quaternion.Euler(r1 * Time.deltaTime, r2 * Time.deltaTime, r3 * Time.deltaTime);
+        transform.parent.rotation = transform.parent.rotation * Quaternion.Euler(spinX * Time.deltaTime, spinY * Time.deltaTime, spinZ * Time.deltaTime);
 
-        parents[3].transform.rotation = parents[3].transform.rotation * Quaternion.Euler(-r1 * Time.deltaTime, -r2 * Time.deltaTime, -r3 * Time.deltaTime);
-        parents[4].transform.rotation = parents[4].transform.rotation * Quaternion.Euler(-r1 * Time.deltaTime, -r2 * Time.deltaTime, -r3 * Time.deltaTime);
-        parents[5].transform.rotation = parents[5].transform.rotation * Quaternion.Euler(-r1 * Time.deltaTime, -r2 * Time.deltaTime, -r3 * Time.deltaTime);
+        parents[3].transform.rotation = parents[3].transform.rotation * Quaternion.Euler(-spinX * Time.deltaTime, -spinY * Time.deltaTime, -spinZ * Time.deltaTime);
+        parents[4].transform.rotation = parents[4].transform.rotation * Quaternion.Euler(-spinX * Time.deltaTime, -spinY * Time.deltaTime, -spinZ * Time.deltaTime);
+        parents[5].transform.rotation = parents[5].transform.rotation * Quaternion.Euler(-spinX * Time.deltaTime, -spinY * Time.deltaTime, -spinZ * Time.deltaTime);
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
