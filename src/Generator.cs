@@ -219,7 +219,7 @@ public class Generator : MonoBehaviour
 
         //Generate mid and outer background objects
         n = r.Next(50, 70);
-        Transform go = GameObject.Find("BackgroundObjs").transform;
+        Transform backgroundObjs = GameObject.Find("BackgroundObjs").transform;
         for (int i = 0; i < n; i++)
         {
             //Generate object
@@ -231,7 +231,7 @@ public class Generator : MonoBehaviour
             // x and y lie within ±20 and z is 15 ± 2 past the camera's z at generation time.
             me.transform.position = new Vector3(((float)r.NextDouble() - 0.5f) * 40, ((float)r.NextDouble() - 0.5f) * 40, Camera.main.transform.position.z + 15 + ((float)r.NextDouble() - 0.5f)*4);
             // The world position survives the reparent.
-            me.transform.parent = go;
+            me.transform.parent = backgroundObjs;
             me.sharedMaterial = mats[P];
 
             //Set object transforms
@@ -242,7 +242,7 @@ public class Generator : MonoBehaviour
             me.receiveShadows = false;
             me.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
         }
-        StaticBatchingUtility.Combine(go.gameObject);
+        StaticBatchingUtility.Combine(backgroundObjs.gameObject);
 
     }
 
