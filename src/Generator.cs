@@ -86,9 +86,8 @@ public class Generator : MonoBehaviour
 
     public void SetOwnSeed()
     {
-        TMP_InputField InputField = FindObjectOfType<TMP_InputField>();
         activeHash = BitConverter.ToInt32(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(ID)), 0);
-        InputField.text = activeHash.ToString();
+        FindObjectOfType<TMP_InputField>().text = activeHash.ToString();
     }
 
     void Generate(int hash)
