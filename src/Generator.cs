@@ -303,8 +303,8 @@ public class Generator : MonoBehaviour
             GameObject.Find("ScreenUI").transform.Find("TextThingy").gameObject.SetActive(true);
         }
 
-        // With spinX = 6 the parent turns 6 degrees per second about x; parents 3–5 turn the opposite
-        // way.
+        // With spinX = 6 the parent turns 6 degrees per second about x; parents 3–5 turn the
+        // opposite way.
         transform.parent.rotation = transform.parent.rotation * Quaternion.Euler(spinX * Time.deltaTime, spinY * Time.deltaTime, spinZ * Time.deltaTime);
 
         parents[3].transform.rotation = parents[3].transform.rotation * Quaternion.Euler(-spinX * Time.deltaTime, -spinY * Time.deltaTime, -spinZ * Time.deltaTime);
